@@ -100,6 +100,22 @@ public class AchievementData
             return progressDone;
         }
 
+        /// <summary>
+        /// BIKE_UNLOCKED_SPECIFIC is completed only when value equals its target; any other type
+        /// adds value to its progress. Records not registered or already done are left alone.
+        /// </summary>
+        public void UpdateAchievement(AchievementType type, int value)
+        {
+            AchievementRecord achievement = GetAchievement(type);
+            if (achievement == null || achievement.Done) return;
+
+            if (type != AchievementType.BIKE_UNLOCKED_SPECIFIC)
+                achievement.AddProgress(value);
+            else if (value == achievement.Target)
+                achievement.AddProgress(achievement.Target);
+            Save();
+        }
+
         private bool TypeInRange(AchievementType type)
         {
             return _achievements.ContainsKey((int) type);

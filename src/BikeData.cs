@@ -238,6 +238,7 @@ public class BikeData {
         {
             // Row 0 is the header and row 1 is skipped. The last row is dropped as well, assuming
             // the file ends with a trailing newline; that is why the array has Length - 3 slots.
+            _csvHeader = new Dictionary<string, int>();
             TextAsset bindata = Resources.Load<TextAsset>("Bikes/bikes");
             string data = bindata.text;
             string[] records = data.Split('\n');
@@ -253,8 +254,7 @@ public class BikeData {
             }
             
             _csvHeader.Clear();
-            // The header map is dropped afterwards, so the CSV methods cannot be called again
-            // unless the map is recreated.
+            // The header map is dropped afterwards and made afresh when the next read starts.
             _csvHeader = null;
         }
 

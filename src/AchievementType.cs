@@ -1,0 +1,5 @@
+public enum AchievementType
+{
+    BIKE_UNLOCKED,
+    BIKE_UNLOCKED_SPECIFIC
+}

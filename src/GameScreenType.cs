@@ -1,0 +1,5 @@
+public enum GameScreenType
+{
+    Other,
+    Garage
+}
