@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
 /// <summary>
-/// Perk values parsed from table text. Empty cells keep the defaults; text that fails to parse sets
-/// the field to 0 or false.
+/// Perk values parsed from table text, with a period for decimals whatever the locale. Empty cells
+/// keep the defaults; text that fails to parse sets the field to 0 or false.
 /// </summary>
 public class BikeFeatures{
     
@@ -27,7 +28,7 @@ public class BikeFeatures{
 
     public void SetMpWinBonus(string data){
         if(data == string.Empty) return;
-        Double.TryParse (data, out _mpWinBonus);
+        Double.TryParse (data, NumberStyles.Float, CultureInfo.InvariantCulture, out _mpWinBonus);
     }
     
     public void SetMagnet(string data){
@@ -44,7 +45,7 @@ public class BikeFeatures{
     
     public void SetCoinsInBonus(string data){
         if(data == string.Empty) return;
-        Double.TryParse (data, out _coinsInBonus);
+        Double.TryParse (data, NumberStyles.Float, CultureInfo.InvariantCulture, out _coinsInBonus);
     }
     
     public void SetBonusSpin(string data){
@@ -56,12 +57,12 @@ public class BikeFeatures{
 
     public void SetCoinsInSp(string data) {
         if(data == string.Empty) return;
-        Double.TryParse(data, out _coinsInSp);
+        Double.TryParse(data, NumberStyles.Float, CultureInfo.InvariantCulture, out _coinsInSp);
     }
 
     public void SetCoinsInMp(string data) {
         if(data == string.Empty) return;
-        Double.TryParse(data, out _coinsInMp);
+        Double.TryParse(data, NumberStyles.Float, CultureInfo.InvariantCulture, out _coinsInMp);
     }
     
     public void SetMpRestarts(string data){

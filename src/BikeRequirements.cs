@@ -2,6 +2,7 @@ using UnityEngine;
 using fgl.SimpleJSON;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 /// <summary>
@@ -20,7 +21,7 @@ public class BikeRequirements {
     /// </summary>
     public void AddRequirement(int place, int id, string type, string target){
         float targetNumber;
-        if(!Enum.IsDefined(typeof(AchievementType), type.Trim()) || !float.TryParse(target.Trim(), out targetNumber)){
+        if(!Enum.IsDefined(typeof(AchievementType), type.Trim()) || !float.TryParse(target.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out targetNumber)){
             Utils.LogError("Bike " + id + " at " + place + " has a wrong requirement: " + type + "-" + target);
             return;
         }

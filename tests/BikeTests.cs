@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using fgl.SimpleJSON;
 using Xunit;
@@ -134,6 +135,10 @@ public class BikeTests : GameTest
     [Fact]
     public void PerksComeFromThePerkColumns()
     {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        Data.LoadBikes();
+        CultureInfo.CurrentCulture = culture;
         BikeFeatures first = Data.GetBike(0).Features;
         BikeFeatures second = Data.GetBike(1).Features;
         BikeFeatures third = Data.GetBike(2).Features;
