@@ -13,7 +13,7 @@ public class Program
 
         foreach (BikeRecord bike in BikeLineupManager.data.GetBikeArray())
             Console.WriteLine("Bike " + bike.ID + ": " + bike.BikeGarageRecord.DisplayName + (bike.IsLocked() ? ", locked" : ", unlocked"));
-        foreach (AchievementRecord achievement in AchievementLineupManager.bikeData.GetAchievements())
+        foreach (AchievementRecord achievement in AchievementLineupManager.data.GetAchievements())
             Console.WriteLine("Achievement " + achievement.Name + ": " + achievement.Progress + " of " + achievement.Target);
     }
 }

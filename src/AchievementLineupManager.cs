@@ -1,6 +1,6 @@
 public class AchievementLineupManager
 {
-    public static AchievementData bikeData = new AchievementData();
+    public static AchievementData data = new AchievementData();
 
     /// <summary>
     /// Registers the bike achievements, then reads their saved progress.
@@ -8,9 +8,9 @@ public class AchievementLineupManager
     public static void LoadAchievements()
     {
         // Unlock two bikes.
-        bikeData.AddAchievement(new AchievementRecord(AchievementType.BIKE_UNLOCKED, AchievementType.BIKE_UNLOCKED.ToString(), 2));
+        data.AddAchievement(new AchievementRecord(AchievementType.BIKE_UNLOCKED, AchievementType.BIKE_UNLOCKED.ToString(), 2));
         // Unlock the bike at index 2 of the table.
-        bikeData.AddAchievement(new AchievementRecord(AchievementType.BIKE_UNLOCKED_SPECIFIC, AchievementType.BIKE_UNLOCKED_SPECIFIC.ToString(), 2));
-        bikeData.Load();
+        data.AddAchievement(new AchievementRecord(AchievementType.BIKE_UNLOCKED_SPECIFIC, AchievementType.BIKE_UNLOCKED_SPECIFIC.ToString(), 2));
+        data.Load();
     }
 }

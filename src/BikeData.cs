@@ -161,9 +161,9 @@ public class BikeData {
             var bike = GetBike(index);
             var doAch = bike.setLock(value);
             if(doAch) {
-                AchievementLineupManager.bikeData.UpdateAchievement(AchievementType.BIKE_UNLOCKED, 1);
+                AchievementLineupManager.data.UpdateAchievement(AchievementType.BIKE_UNLOCKED, 1);
                 // Passes the array index, not the bike ID, as the value.
-                AchievementLineupManager.bikeData.UpdateAchievement(AchievementType.BIKE_UNLOCKED_SPECIFIC, index);
+                AchievementLineupManager.data.UpdateAchievement(AchievementType.BIKE_UNLOCKED_SPECIFIC, index);
                 var allBikes = BikeLineupManager.data.GetBikeArray();
                 int counter = 0;
                 foreach(var b in allBikes)

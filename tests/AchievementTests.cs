@@ -81,13 +81,13 @@ public class AchievementTests : GameTest
     public void SavedAchievementsAreLoadedClearedAndRestored()
     {
         Achievements.UpdateAchievement(AchievementType.BIKE_UNLOCKED, 1);
-        AchievementLineupManager.bikeData = new AchievementData();
+        AchievementLineupManager.data = new AchievementData();
         AchievementLineupManager.LoadAchievements();
         Assert.Equal(1, Unlocked.Progress);
 
         Achievements.ClearCache();
         Assert.Equal(1, Unlocked.Progress);
-        AchievementLineupManager.bikeData = new AchievementData();
+        AchievementLineupManager.data = new AchievementData();
         AchievementLineupManager.LoadAchievements();
         Assert.Equal(0, Unlocked.Progress);
 

@@ -17,7 +17,7 @@ public abstract class GameTest : IDisposable
         DataManager.AchievementCacheFilePath = _folder + "/Achievements-Cache/";
         DataManager.BikeCacheFilePath = _folder + "/Bikes-Cache/";
         BikeLineupManager.data = new BikeData();
-        AchievementLineupManager.bikeData = new AchievementData();
+        AchievementLineupManager.data = new AchievementData();
         LevelLineupManager.data = new LevelData();
         UIManager.currentScreenType = GameScreenType.Other;
         UIManager.popups.Clear();
@@ -26,7 +26,7 @@ public abstract class GameTest : IDisposable
 
     protected static BikeData Data { get { return BikeLineupManager.data; } }
 
-    protected static AchievementData Achievements { get { return AchievementLineupManager.bikeData; } }
+    protected static AchievementData Achievements { get { return AchievementLineupManager.data; } }
 
     protected static string BikeFile(string name)
     {
