@@ -26,7 +26,7 @@ public class BikeData {
 
         public void LoadBikes()
         {
-            GetFreshLevelsFromCSV(); 
+            GetFreshBikesFromCSV(); 
         }
         
         #region GETTERS
@@ -234,7 +234,7 @@ public class BikeData {
         #region CSV
 
         // Funkcija, kas no csv nodabuu visu infu
-        private void GetFreshLevelsFromCSV()
+        private void GetFreshBikesFromCSV()
         {
             // Row 0 is the header and row 1 is skipped. The last row is dropped as well, assuming
             // the file ends with a trailing newline; that is why the array has Length - 3 slots.
@@ -261,9 +261,9 @@ public class BikeData {
 
         
 
-        private void CSVLineToBike(int place, string levelCSV){
+        private void CSVLineToBike(int place, string bikeCSV){
 
-            string[] infoSplit = levelCSV.Split('|');
+            string[] infoSplit = bikeCSV.Split('|');
             // Rows with fewer fields than the header, such as blank lines, are skipped without an
             // error.
             if(infoSplit.Length < _csvHeader.Count) return;
