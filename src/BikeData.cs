@@ -144,8 +144,7 @@ public class BikeData {
         public float GetUnlockedBikeCount()
         {
             float counter = 0;
-            var arr = GetBikeArray();
-            foreach (var bike in arr)
+            foreach (var bike in _bikes)
             {
                 if (!bike.IsLocked())
                     counter+= 1;
@@ -158,9 +157,7 @@ public class BikeData {
         /// </summary>
         public void ChangeBikeLock(bool value, int index)
         {
-            var bike = GetBike(index);
-            var doAch = bike.setLock(value);
-            if(doAch) {
+            if(GetBike(index).setLock(value)) {
                 AchievementLineupManager.data.UpdateAchievement(AchievementType.BIKE_UNLOCKED, 1);
                 // Passes the array index, not the bike ID, as the value.
                 AchievementLineupManager.data.UpdateAchievement(AchievementType.BIKE_UNLOCKED_SPECIFIC, index);
@@ -191,8 +188,7 @@ public class BikeData {
 
         public void ChangeBikeLockToUsed(int index)
         {
-            var bike = GetBike(index);
-            bike.JustUsed();
+            GetBike(index).JustUsed();
             
         }
 
@@ -239,8 +235,7 @@ public class BikeData {
             // Row 0 is the header and row 1 is skipped. The last row is dropped as well, assuming
             // the file ends with a trailing newline; that is why the array has Length - 3 slots.
             _csvHeader = new Dictionary<string, int>();
-            TextAsset bindata = Resources.Load<TextAsset>("Bikes/bikes");
-            string data = bindata.text;
+            string data = Resources.Load<TextAsset>("Bikes/bikes").text;
             string[] records = data.Split('\n');
 
             _bikes = new BikeRecord[(records.Length - 3)];
